@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 namespace ColorDialog
 {
     // this is base color dialog.
-    partial class BaseColorDialog : UserControl
+    public partial class BaseColorDialog : UserControl
     {
         #region event
         // function called when a color was changed.
@@ -178,7 +178,7 @@ namespace ColorDialog
         }
         private void DrawColorsquare(Graphics g)
         {
-            int scanLine = squaresize * 3;
+            int scanLine = squaresize * 4;
             byte[] data;
             int pad=0;
 
@@ -203,15 +203,16 @@ namespace ColorDialog
                     red = (byte)((red - 3 * (squaresize - i) > 0) ? red - 3 * (squaresize - i) : 0);
                     green = (byte)((green - 3 * (squaresize - i) > 0) ? green - 3 * (squaresize - i) : 0);
                     blue = (byte)((blue - 3 * (squaresize - i) > 0) ? blue - 3 * (squaresize - i) : 0);
-                    data[i * pad + j * 3] = blue;
-                    data[i * pad + j * 3 + 1] = green;
-                    data[i * pad + j * 3 + 2] = red;
+                    data[i * pad + j * 4] = blue;
+                    data[i * pad + j * 4 + 1] = green;
+                    data[i * pad + j * 4 + 2] = red;
+                    data[i * pad + j * 4 + 3] = 255;
                 }
             }
             GCHandle gch = GCHandle.Alloc(data, GCHandleType.Pinned);
             IntPtr ptr = (IntPtr)(gch.AddrOfPinnedObject().ToInt64() + (squaresize - 1) * (pad));
 
-            Bitmap colorimage = new Bitmap(squaresize, squaresize, -pad, PixelFormat.Format24bppRgb,
+            Bitmap colorimage = new Bitmap(squaresize, squaresize, -pad, PixelFormat.Format32bppRgb,
                                        ptr);
             g.DrawImage(colorimage, new Point(basepoint, basepoint));
             colorimage.Dispose();
@@ -416,7 +417,7 @@ namespace ColorDialog
 
             Bitmap colorimage = new Bitmap(imgLine, imgLine, -pad, PixelFormat.Format32bppArgb,
                                            ptr);
-            colorcircle = new Bitmap(colorimage);
+            colorcircle = colorimage.Clone(new Rectangle(0, 0, imgLine, imgLine), PixelFormat.Format32bppArgb);
             
 
 
@@ -494,7 +495,7 @@ namespace ColorDialog
         // so need locating garbage bytes.(like 3byte color + 1 byte garbage)
         private void FillRectangle(Graphics g,Color c,Rectangle rec)
         {
-            int  scanLine = rec.Width * 3;
+            int  scanLine = rec.Width * 4;
             if (scanLine % 4 != 0)
             {
                 scanLine = scanLine + 4 - scanLine % 4;
@@ -505,16 +506,17 @@ namespace ColorDialog
             {
                 for (int j = 0; j < rec.Width; j++)
                 {
-                    data[i * scanLine + j * 3] = c.B;
-                    data[i * scanLine + j * 3 + 1] = c.G;
-                    data[i * scanLine + j * 3 + 2] = c.R;
+                    data[i * scanLine + j * 4] = c.B;
+                    data[i * scanLine + j * 4 + 1] = c.G;
+                    data[i * scanLine + j * 4 + 2] = c.R;
+                    data[i * scanLine + j * 4 + 3] = 255;
                 }
             }
 
             GCHandle gch = GCHandle.Alloc(data, GCHandleType.Pinned);
             IntPtr ptr = (IntPtr)(gch.AddrOfPinnedObject().ToInt64()+(rec.Height-1)*(scanLine));
 
-            Bitmap colorimage = new Bitmap(rec.Width, rec.Height, -scanLine, PixelFormat.Format24bppRgb,
+            Bitmap colorimage = new Bitmap(rec.Width, rec.Height, -scanLine, PixelFormat.Format32bppRgb,
                                            ptr);
             g.DrawImage(colorimage, new Point(rec.X, rec.Y));
             colorimage.Dispose();
