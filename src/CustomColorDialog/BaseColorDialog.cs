@@ -487,6 +487,8 @@ namespace ColorDialog
             set
             {
                 basecolor = value;
+                Caliculatecurrentcolor();
+                DrawToBuffer(grafx.Graphics);
                 Refresh();
             }
         }

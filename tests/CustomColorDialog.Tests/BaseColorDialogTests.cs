@@ -172,5 +172,16 @@ namespace ColorDialog.Tests
             dialog.CurrentColor = Color.FromArgb(255, 0, 0);
             AssertRing();
         }
+
+        [Fact]
+        public void SettingBaseColorRedrawsAtTheSquaresMarker()
+        {
+            dialog.CurrentColor = Color.FromArgb(0, 128, 64);
+            dialog.BaseColor = Color.FromArgb(255, 0, 0);
+            Pump();
+            AssertSame(Color.FromArgb(129, 0, 0), dialog.CurrentColor);
+            AssertSwatch(Color.FromArgb(129, 0, 0));
+            Assert.Equal(0, changes);
+        }
     }
 }
