@@ -15,7 +15,7 @@ namespace ColorDialogExample
             Label label = new Label();
 
             label.Top = dialog.Bottom + 4;
-            label.Width = 200;
+            label.AutoSize = true;
             label.Text = dialog.CurrentColor.ToString();
             dialog.ColorChanged += (sender, e) => label.Text = dialog.CurrentColor.ToString();
 
