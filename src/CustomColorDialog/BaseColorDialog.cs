@@ -110,6 +110,10 @@ namespace ColorDialog
             double rad = Math.Pow(pos.X - bigrad, 2) + Math.Pow(pos.Y - bigrad, 2);
             double r=0;
 
+            // the center has no angle, so keep the last base color.
+            if (rad == 0)
+                return;
+
             if (pos.Y >bigrad)
             {
                 r=Math.Acos((pos.X - bigrad) / Math.Sqrt(rad));

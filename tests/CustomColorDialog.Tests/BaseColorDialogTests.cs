@@ -113,6 +113,11 @@ namespace ColorDialog.Tests
             Pump();
             AssertSame(Color.FromArgb(255, 127, 0), dialog.BaseColor);
 
+            // the centre has no hue: the last one stays.
+            dialog.MoveTo(new Point(78, 78));
+            Pump();
+            AssertSame(Color.FromArgb(255, 127, 0), dialog.BaseColor);
+
             dialog.MoveTo(new Point(8, 78));
             Pump();
             AssertSame(Color.FromArgb(0, 255, 0), dialog.BaseColor);
