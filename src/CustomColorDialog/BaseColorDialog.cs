@@ -382,29 +382,29 @@ namespace ColorDialog
                         else if (rad120 < rad && rad <= rad240)
                         {
                             green = 255;
-                            if (rad60 * 3 < rad)
+                            if (rad180 < rad)
                             {
                                 red = 0;
-                                blue = (int)(255 * ((rad - rad60 * 3) / rad60));
+                                blue = (int)(255 * ((rad - rad180) / rad60));
                             }
                             else
                             {
-                                red = (int)(255 * ((rad60 * 3 - rad) / rad60));
+                                red = (int)(255 * ((rad180 - rad) / rad60));
                                 blue = 0;
                             }
                         }
                         else
                         {
                             blue = 255;
-                            if (rad60 * 5 < rad)
+                            if (rad300 < rad)
                             {
-                                red = (int)(255 * (rad - rad60 * 5) / rad60);
+                                red = (int)(255 * (rad - rad300) / rad60);
                                 green = 0;
                             }
                             else
                             {
                                 red = 0;
-                                green = (int)(255 * (rad60 * 5 - rad) / rad60);
+                                green = (int)(255 * (rad300 - rad) / rad60);
                             }
                         }
                     }
